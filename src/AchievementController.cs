@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class AchievementController : MonoBehaviour
+{
+	public string[]	buyIds;
+
+	public void CheckBuy(int car)
+	{
+		Social.ReportProgress(buyIds[car], 100, _ => { });
+	}
+}
