@@ -69,7 +69,8 @@ public class Store : MonoBehaviour
 					if (selected > 0)
 					{
 						selected--;
-						swipeSound.Play();
+						if (Data.s.sound)
+							swipeSound.Play();
 						PrepareCar();
 					}
 				}
