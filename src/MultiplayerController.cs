@@ -119,7 +119,7 @@ public class MultiplayerController : MonoBehaviour
         GetComponent<NetworkView>().RPC("EnemyName", RPCMode.Others, Data.s.name);
     }
 
-    public void MultiplayerEnd(bool b)
+    public void MultiplayerEnd(bool won)
     {
         // Both a win and a loss can be reported; only the first result is shown.
         if (alreadyEnded)
@@ -129,7 +129,7 @@ public class MultiplayerController : MonoBehaviour
         player.GetComponent<Player>().enabled = false;
         panel.SetActive(true);
 
-        if (b)
+        if (won)
         {
             message.text = "Winner!";
             message.color = new Color(0f, 1, 0.1f, 1f);

@@ -1,4 +1,4 @@
-// A plain stand-in for the Unity engine, its legacy network, master server and game service, in one process.
+// A plain stand-in for the Unity engine, its legacy network, master server and game service.
 using System;
 using System.Collections.Generic;
 using System.IO;
